@@ -29,8 +29,8 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal static List<GameObject> all = new List<GameObject>();
-        internal List<Component> components = new List<Component>();
+        internal static List<GameObject> all = new();
+        internal List<Component> components = new();
         internal bool kept;
         public string tag;
         public bool activeSelf = true;
@@ -73,12 +73,9 @@ namespace UnityEngine
             copy.transform.position = transform.position;
             foreach (var c in components.Where(c => !(c is Transform)))
                 copy.components.Add(c.CopyTo(copy));
+            // SetParent keeps the world position, so each child keeps its local position.
             foreach (Transform child in transform)
-            {
-                var childCopy = child.gameObject.Copy();
-                childCopy.transform.SetParent(copy.transform);
-                childCopy.transform.localPosition = child.localPosition;
-            }
+                child.gameObject.Copy().transform.SetParent(copy.transform);
             return copy;
         }
 
@@ -118,7 +115,7 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         public Transform parent;
-        List<Transform> children = new List<Transform>();
+        List<Transform> children = new();
         public Vector3 localPosition;
 
         public Vector3 position
@@ -145,11 +142,12 @@ namespace UnityEngine
     {
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public override string ToString() { return $"({x}, {y}, {z})"; }
     }
 
     public static class Random
     {
-        static System.Random random = new System.Random();
+        static System.Random random = new();
         public static int Range(int min, int max) { return random.Next(min, max); }
     }
 
@@ -157,7 +155,7 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        public List<AudioClip> playing = new List<AudioClip>();
+        public List<AudioClip> playing = new();
         public void PlayOneShot(AudioClip clip) { playing.Add(clip); }
         public void Stop() { playing.Clear(); }
     }
@@ -166,8 +164,8 @@ namespace UnityEngine
     public static class Engine
     {
         internal static float time;
-        internal static List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
-        static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
+        internal static List<(MonoBehaviour target, string method, float due)> invokes = new();
+        static HashSet<MonoBehaviour> started = new();
 
         // By name, private ones too, as the engine calls Start, Update and messages.
         internal static void Call(object target, string method, params object[] args)

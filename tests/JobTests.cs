@@ -10,13 +10,14 @@ using Xunit;
 public class JobTests
 {
     readonly Stage stage;
-    readonly Collider rock = new GameObject("Rock").AddComponent<Collider>();
+    readonly Collider rock;
 
     public JobTests()
     {
         SceneManager.LoadScene(0);
         Object.Destroy(GameObject.FindGameObjectWithTag("SoundManager"));
         stage = Stage.Build(11, 3);
+        rock = new GameObject("Rock").AddComponent<Collider>();
     }
 
     List<Transform> Tiles() { return stage.track.transform.Cast<Transform>().ToList(); }
