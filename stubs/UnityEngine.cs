@@ -148,7 +148,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random random = new();
-        public static int Range(int min, int max) { return random.Next(min, max); }
+        public static int Range(int min, int max) { return max > min ? random.Next(min, max) : min; }
     }
 
     public class AudioClip : Object { }
