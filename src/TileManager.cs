@@ -96,9 +96,9 @@ public class TileManager : MonoBehaviour
             GameObject AddTile = null;
             // TilePrefabs의 정의된 갯수만큼에서 (0~TilePrefabs수 만큼에서) 타일을 랜덤으로 뽑아온다. 
             if (TileIdex == -1)
-                AddTile = Instantiate(TilePrefabs[RandomTileIndex()]) as GameObject;
+                AddTile = Instantiate(TilePrefabs[RandomTileIndex()]);
             else
-                AddTile = Instantiate(TilePrefabs[TileIdex]) as GameObject;
+                AddTile = Instantiate(TilePrefabs[TileIdex]);
             // 뽑은 타일의 위치를 타일 매니져가 존재하는 위치로 초기화 시킨다.
             AddTile.transform.SetParent(transform);
 
@@ -123,7 +123,7 @@ public class TileManager : MonoBehaviour
         else if (MaxTile == TotalTileCount)
         {
             //엔딩 행성을 소환시킨다.
-            GameObject AddTile = Instantiate(EndPlanet) as GameObject;
+            GameObject AddTile = Instantiate(EndPlanet);
             // When the count reaches MaxTile, the end planet is spawned once; the increment makes
             // both branches fail afterwards. Example: End at (0,0,100) puts the planet at
             // (-4,5,112).
