@@ -88,17 +88,17 @@ public class TileManager : MonoBehaviour
     /// <summary>
     /// An index of -1 picks a random prefab; other values pick that prefab.
     /// </summary>
-    public void SpawnTile(int TileIdex = -1)
+    public void SpawnTile(int TileIndex = -1)
     {
         // 맥스 타일카운트보다, 토탈 타일 카운트가 작을 때.
         if (MaxTile > TotalTileCount)
         {
             GameObject AddTile = null;
             // TilePrefabs의 정의된 갯수만큼에서 (0~TilePrefabs수 만큼에서) 타일을 랜덤으로 뽑아온다. 
-            if (TileIdex == -1)
+            if (TileIndex == -1)
                 AddTile = Instantiate(TilePrefabs[RandomTileIndex()]);
             else
-                AddTile = Instantiate(TilePrefabs[TileIdex]);
+                AddTile = Instantiate(TilePrefabs[TileIndex]);
             // 뽑은 타일의 위치를 타일 매니져가 존재하는 위치로 초기화 시킨다.
             AddTile.transform.SetParent(transform);
 
