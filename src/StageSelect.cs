@@ -18,10 +18,9 @@ public class StageSelect : MonoBehaviour
         }
     }
 
-    public void ChooseStage(int num)
+    public void ChooseStage(int buildIndex)
     {
-        // num is a build index.
-        SceneManager.LoadScene(num);
+        SceneManager.LoadScene(buildIndex);
     }
 
     public void Back()
