@@ -7,12 +7,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class StageTests
 {
     readonly Stage stage;
     readonly Collider rock;
 
-    public JobTests()
+    public StageTests()
     {
         SceneManager.LoadScene(0);
         Object.Destroy(GameObject.FindGameObjectWithTag("SoundManager"));
